@@ -517,7 +517,7 @@ public class 游戏登录视图 : BaseViewModel<游戏登录视图>
     {
         BaseViewModel<确认框视图>.Instance.OpenConfirm("标题", "内容", () =>
         {
-            冒泡消息视图.ShowMessage("你点击了确定按钮");
+            新版冒泡消息控制器.AddMessage("你点击了确定按钮");
         });
     }
 
@@ -528,7 +528,7 @@ public class 游戏登录视图 : BaseViewModel<游戏登录视图>
 
     private void 点击冒泡消息测试按钮()
     {
-        冒泡消息视图.ShowMessage("经验值+100000");
+        新版冒泡消息控制器.AddMessage("经验值+100000");
     }
 
     private void 点击提示框按钮()

@@ -2,7 +2,6 @@ using Doozy.Runtime.Signals;
 using Doozy.Runtime.UIManager.Components;
 using Photon.Realtime;
 using Hope.Common.Code;
-using LocalModel;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using static System.Net.Mime.MediaTypeNames;

@@ -338,7 +338,7 @@ public class 洪荒装备视图 : BaseViewModel<洪荒装备视图>
         // known range and otherwise show a message.
         if (当前页 >= 总页数)
         {
-            冒泡消息视图.ShowMessage("后面没有数据了");
+            新版冒泡消息控制器.AddMessage("后面没有数据了");
             return;
         }
         当前页++;
@@ -348,7 +348,7 @@ public class 洪荒装备视图 : BaseViewModel<洪荒装备视图>
     {
         if (当前页 <= 1)
         {
-            冒泡消息视图.ShowMessage("前面没有数据了");
+            新版冒泡消息控制器.AddMessage("前面没有数据了");
             return;
         }
         当前页--;

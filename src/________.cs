@@ -92,6 +92,22 @@ public class 西游法宝详情视图 : BaseViewModel<西游法宝详情视图>
         set { SetProperty(ref _升级按钮, value); }
     }
 
+    private ICommand _关闭按钮;
+
+    public ICommand 关闭按钮
+    {
+        get { return _关闭按钮; }
+        set { SetProperty(ref _关闭按钮, value); }
+    }
+
+    private ICommand _重置按钮;
+
+    public ICommand 重置按钮
+    {
+        get { return _重置按钮; }
+        set { SetProperty(ref _重置按钮, value); }
+    }
+
 
     private int _消耗补天;
 

@@ -1,7 +1,5 @@
 using ExitGames.Client.Photon;
 using Hope.Common.Code;
-using Hope.Common.Request.Response;
-using Hope.MongoDB.Entities;
 using MongoDB.Bson;
 using Peppermint.DataBinding;
 using System.Collections.Generic;
