@@ -67,6 +67,7 @@ namespace Hope.Common.Code
         洪荒_装备_添加_已激活,
         洪荒_装备_添加_未激活,
         红点_启用,
+        排行榜_战力榜,
     }
 
     public enum QualityTypeCode : byte

@@ -50,6 +50,7 @@ public class 修真_首页视图: BaseViewModel<修真_首页视图>
         NetworkFactory.AddSubEventListener(SubEventCode.修真_修炼_初始化, On初始化);
         NetworkFactory.AddSubEventListener(SubEventCode.洪荒_人物信息, On洪荒_人物信息); 
         NetworkFactory.AddSubEventListener(SubEventCode.修真_修炼_加速查询, On修真_修炼_加速查询);
+        NetworkFactory.AddSubEventListener(SubEventCode.排行榜_战力榜, On排行榜_战力榜);
     }
     /// <summary>
     /// Stores the speed bonuses reported by the server. Any field the response lacks is read as its
@@ -77,6 +78,7 @@ public class 修真_首页视图: BaseViewModel<修真_首页视图>
         NetworkFactory.RemoveSubEventListener(SubEventCode.修真_修炼_初始化, On初始化);
         NetworkFactory.RemoveSubEventListener(SubEventCode.洪荒_人物信息, On洪荒_人物信息);
         NetworkFactory.RemoveSubEventListener(SubEventCode.修真_修炼_加速查询, On修真_修炼_加速查询);
+        NetworkFactory.RemoveSubEventListener(SubEventCode.排行榜_战力榜, On排行榜_战力榜);
     }
 
     /// <summary>

@@ -85,7 +85,7 @@ public class game15_世界详情视图 : BaseViewModel<game15_世界详情视图
 
 
         System.Collections.IList 世界功能列表;
-        response.Parameters.TryReadDic((byte)1, out 世界功能列表);
+        response.Parameters.TryReadDic((byte)11, out 世界功能列表);
         // The list is cleared before refilling, so a repeated reply replaces the entries rather
         // than appending to them.
         this.世界功能列表.Clear();
