@@ -13,24 +13,27 @@ using Xunit;
 
 /// <summary>
 /// Each test starts from a fresh scene holding the network, the prompt and the flow manager, as
-/// the game's scenes do; the web API stand-in answers from data/web.json, and what the stand-ins
+/// the game's scenes do; the web API stand-in answers from a data file, and what the stand-ins
 /// print is kept in Output.
 /// </summary>
 public abstract class World : IDisposable
 {
-    protected static readonly WebApi Web = StartWeb();
+    static readonly Dictionary<string, WebApi> webApis = new Dictionary<string, WebApi>();
     readonly StringWriter output = new StringWriter();
     readonly TextWriter console = Console.Out;
 
-    static WebApi StartWeb()
-    {
-        var web = new WebApi(Path.Combine(AppContext.BaseDirectory, "data", "web.json"));
-        Environment.SetEnvironmentVariable("WEB_BASE", web.BaseUrl);
-        return web;
-    }
+    /// <summary>
+    /// The web API stand-in answering from data/{webData}, started once per data file.
+    /// </summary>
+    protected readonly WebApi Web;
 
-    protected World()
+    protected World(string webData = "web.json")
     {
+        if (!webApis.TryGetValue(webData, out Web))
+        {
+            Web = webApis[webData] = new WebApi(Path.Combine(AppContext.BaseDirectory, "data", webData));
+        }
+        Environment.SetEnvironmentVariable("WEB_BASE", Web.BaseUrl);
         Console.SetOut(output);
         Engine.Reset();
         UIView.database.Clear();
