@@ -201,7 +201,7 @@ public class 星座_移民视图 : BaseViewModel<星座_移民视图>
                         vm.等级 = System.Convert.ToInt32(p1);
                     if (jObject.TryGetValue("pname", out var p2))
                     {
-                        vm.角色名字 = System.Convert.ToString(p2);
+                        vm.角色名字 = (string)p2;
                         // A present but null "pname" converts to null, which keeps the role info
                         // hidden.
                         if (vm.角色名字 == null)
