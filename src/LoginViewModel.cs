@@ -949,7 +949,7 @@ public class 游戏登录视图 : BaseViewModel<游戏登录视图>
 
     public override void OnShowStart()
     {
-        if (GameManager.Instance.GameId == 130000)
+        if (GameManager.Instance != null && GameManager.Instance.GameId == 130000)
         {
             所选大区 = "请选择服务器";
             if (PlayerPrefs.GetInt("服务器ID", 0) == 0)

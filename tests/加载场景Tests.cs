@@ -35,11 +35,10 @@ public class 加载场景Tests : World
     }
 
     [Fact]
-    public void LoggedInPlayerNeedsPrivacyConsent()
+    public void LoggedInPlayerNeedsPrivacyConsentInThePortal()
     {
         PlayerPrefs.SetInt("UserId", 5);
         Add<JavaManager>();
-        Add<GameManager>(g => g.GameId = 1);
         var login = Add<游戏登录视图>();
         var button = Button("修真");
         button.Click();
