@@ -80,11 +80,8 @@ namespace ExitGames.Client.Photon
 
         public PeerStateValue PeerState { get; private set; }
 
-        public string ServerAddress { get; private set; }
-
         public bool Connect(string serverAddress, string applicationName)
         {
-            ServerAddress = serverAddress;
             PeerState = PeerStateValue.Connecting;
             Console.WriteLine("Photon: connect " + serverAddress);
             _pendingStatus.Add(StatusCode.Connect);

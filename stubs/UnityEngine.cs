@@ -220,8 +220,6 @@ namespace UnityEngine
         internal List<Transform> children = new List<Transform>();
         internal Transform parentTransform;
 
-        public Vector3 position { get; set; }
-
         public Transform parent
         {
             get { return parentTransform; }
@@ -237,12 +235,7 @@ namespace UnityEngine
         public Transform GetChild(int i) => children[i];
     }
 
-    public class Behaviour : Component
-    {
-        public bool enabled { get; set; } = true;
-    }
-
-    public class MonoBehaviour : Behaviour
+    public class MonoBehaviour : Component
     {
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -251,8 +244,6 @@ namespace UnityEngine
             coroutine.Advance();
             return coroutine;
         }
-
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 
     public sealed class Coroutine
@@ -350,32 +341,20 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; protected internal set; }
-        public float progress { get; protected internal set; }
     }
-
-    public enum LogType { Error, Assert, Warning, Log, Exception }
 
     public static class Debug
     {
-        public static void Log(object message) => Write("", Convert.ToString(message), "", LogType.Log);
-        public static void LogFormat(string format, params object[] args) => Write("", Format(format, args), "", LogType.Log);
-        public static void LogWarning(object message) => Write("Warning: ", Convert.ToString(message), "", LogType.Warning);
-        public static void LogError(object message) => Write("Error: ", Convert.ToString(message), "", LogType.Error);
-        public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", Format(format, args), "", LogType.Error);
+        public static void Log(object message) => Console.Out.WriteLine(Convert.ToString(message));
+        public static void LogFormat(string format, params object[] args) => Console.Out.WriteLine(Format(format, args));
+        public static void LogErrorFormat(string format, params object[] args) => Console.Out.WriteLine("Error: " + Format(format, args));
 
         public static void LogException(Exception exception)
         {
-            string message = exception.GetType().FullName + ": " + exception.Message;
-            Write("Exception: ", message, exception.StackTrace ?? "", LogType.Exception);
+            Console.Out.WriteLine("Exception: " + exception.GetType().FullName + ": " + exception.Message);
         }
 
         private static string Format(string format, object[] args) => args == null || args.Length == 0 ? format : string.Format(format, args);
-
-        private static void Write(string prefix, string message, string stackTrace, LogType type)
-        {
-            Console.Out.WriteLine(prefix + message);
-            Application.RaiseLog(message, stackTrace, type);
-        }
     }
 
     public static class PlayerPrefs
@@ -386,8 +365,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => values[key] = value;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object value) && value is string s ? s : defaultValue;
         public static void SetString(string key, string value) => values[key] = value;
-        public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
     }
 
@@ -417,7 +394,6 @@ namespace UnityEngine
         public static Color red => new Color(1f, 0f, 0f);
         public static Color green => new Color(0f, 1f, 0f);
         public static Color blue => new Color(0f, 0f, 1f);
-        public static Color clear => new Color(0f, 0f, 0f, 0f);
         public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
         public static bool operator !=(Color x, Color y) => !(x == y);
         public override bool Equals(object obj) => obj is Color other && this == other;
@@ -429,33 +405,12 @@ namespace UnityEngine
         }
     }
 
-    public struct Vector3
-    {
-        public float x;
-        public float y;
-        public float z;
-
-        public Vector3(float x, float y, float z)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-        }
-
-        public static Vector3 zero => new Vector3(0f, 0f, 0f);
-    }
-
     public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, Android, IPhonePlayer, WindowsEditor, OSXEditor, LinuxEditor }
 
     public static class Application
     {
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-
-        public static event LogCallback logMessageReceived;
-
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static void OpenURL(string url) => Console.Out.WriteLine("Application.OpenURL: " + url);
-        internal static void RaiseLog(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
     }
 
     public class TextAsset : Object
@@ -850,7 +805,7 @@ namespace UnityEngine.Networking
                 error = e.Message;
             }
             Console.Out.WriteLine("HTTP " + method + " " + url + " -> " + (isNetworkError ? "network error" : responseCode.ToString()));
-            return new UnityWebRequestAsyncOperation(this);
+            return new UnityWebRequestAsyncOperation();
         }
 
         private static string PathAndQuery(string url)
@@ -867,14 +822,10 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        internal UnityWebRequestAsyncOperation(UnityWebRequest request)
+        internal UnityWebRequestAsyncOperation()
         {
-            webRequest = request;
             isDone = true;
-            progress = 1f;
         }
-
-        public UnityWebRequest webRequest { get; }
     }
 
     public abstract class DownloadHandler
