@@ -69,15 +69,20 @@ public static class Program
     }
 
     /// <summary>
-    /// The scene the scripts look up: network, Java bridge, portal, flows, views and pop-ups.
-    /// Without a GameId there is no GameManager, as in the portal's scene.
+    /// The scene the scripts look up: network, Java bridge, the login screen, flows, views and
+    /// pop-ups. Without a GameId it is the portal's scene: Game0, whose login panel holds the login
+    /// screen, and no GameManager. With one it is that game's scene, and 星座 (130000) also holds
+    /// 星座_移民视图.
     /// </summary>
     static void BuildScene(int gameId)
     {
         Add<NetworkFactory>();
         Add<JavaManager>();
-        Add<Game0>(null, g => g.登录面板 = View("Game0", "登录面板"));
-        if (gameId != 0)
+        if (gameId == 0)
+        {
+            Add<Game0>(null, g => g.登录面板 = View("Game0", "登录面板"));
+        }
+        else
         {
             Add<GameManager>(null, m =>
             {
@@ -85,6 +90,10 @@ public static class Program
                 m.ProdServerApi = "userinfo";
                 m.TestServerUrl = "test.dalravan.com:5055";
             });
+        }
+        if (gameId == 130000)
+        {
+            Add<星座_移民视图>();
         }
         Add<FlowControllerManager>();
         Flow("修真", "修真首页", "道场");
@@ -94,6 +103,7 @@ public static class Program
         View("详情页", "种族详情");
         View("主页面", "首页");
         Add<小提示视图>();
+        Add<游戏登录视图>();
         Add<提示框视图>();
         Add<确认框视图>();
         var item = Add<MessagePopItem>("消息", i => i.MyText = i.gameObject.AddComponent<Text>());

@@ -8,6 +8,7 @@ public class Game0 : MonoBehaviour
 {
     public static Game0 Instance;
     public static string AddressableLevelName;
+    // On wherever the portal runs: its 加载场景 checks login and consent before a game loads.
     public static bool 启用集群 = false;
 
     public UIView 登录面板;
@@ -15,6 +16,7 @@ public class Game0 : MonoBehaviour
     void Awake()
     {
         Instance = this;
+        启用集群 = true;
     }
 
     public void 打开登录面板()

@@ -40,6 +40,7 @@ public abstract class World : IDisposable
         GameServer.Reset();
         NetworkFactory.StatusCode = ClientDefineStatusCode.Disconnected;
         Game0.AddressableLevelName = null;
+        Game0.启用集群 = false;
         JavaManager.ChannelType = "";
         修真_顶部角色信息视图.等级 = 0;
         Add<NetworkFactory>();

@@ -70,18 +70,23 @@ public class 游戏登录视图Tests : World
     }
 
     [Fact]
-    public void PortalLoginHidesItsPanelAndReadsWechatInfo()
+    public void PortalLoginHidesItsPanelAndStartsNoGame()
     {
         Add<JavaManager>();
         GameManager.Instance = null;
         Add<Game0>(g => g.登录面板 = View("登录", "面板"));
         var vm = Add<游戏登录视图>();
         Frames();
+        vm.OnShowStart();
+        Frames();
         vm.立即登录按钮.Execute();
         Frames(3);
         Assert.Contains("UIView 登录/面板: hide", Output);
         Assert.Contains("GET /api/userwechat", Web.Requests);
         Assert.DoesNotContain("GET /api/userinfo", Web.Requests);
+        Assert.Equal("玩家", PlayerPrefs.GetString("Nickname"));
+        Assert.DoesNotContain("点击了开始游戏按钮", Output);
+        Assert.DoesNotContain("Exception", Output);
     }
 
     [Fact]
