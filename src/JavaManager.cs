@@ -29,6 +29,15 @@ public class JavaManager : MonoBehaviour
         activity.Call("GetBadgeDetails");
     }
 
+    /// <summary>
+    /// The phone's answer to GetBadgeDetails: the number of unread notices.
+    /// </summary>
+    public void OnBadgeDetails(string unread)
+    {
+        int.TryParse(unread, out int count);
+        游戏登录视图.Instance.显示公告红点 = count > 0;
+    }
+
     public void TapBillboardOpenPanel()
     {
         activity.Call("TapBillboardOpenPanel");

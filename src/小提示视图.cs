@@ -17,6 +17,8 @@ public class 小提示视图 : BaseViewModel<小提示视图>
         {
             return;
         }
-        Instance.消息 = message;
+        // Every call is shown, a repeated text too.
+        Instance._消息 = message;
+        Instance.OnPropertyChanged("消息");
     }
 }

@@ -64,8 +64,12 @@ public class 游戏登录视图Tests : World
     public void FailedLoginShowsErrorAndStaysLoggedOut()
     {
         var vm = Show(userId: 0);
+        int shown = 0;
+        小提示视图.Instance.PropertyChanged += (s, e) => shown++;
+        OnOldHost(() => vm.立即登录按钮.Execute());
         OnOldHost(() => vm.立即登录按钮.Execute());
         Assert.Equal("登录失败,请检查用户名和密码", Prompt);
+        Assert.Equal(2, shown);
         Assert.Equal(0, PlayerPrefs.GetInt("UserId"));
     }
 
@@ -272,6 +276,10 @@ public class 游戏登录视图Tests : World
         Push(SubEventCode.强制打开公告);
         Assert.Equal(2, Count("TapBillboardOpenPanel()"));
         Assert.Equal(1, Count("GetBadgeDetails()"));
+        JavaManager.Instance.OnBadgeDetails("1");
+        Assert.True(vm.显示公告红点);
+        JavaManager.Instance.OnBadgeDetails("0");
+        Assert.False(vm.显示公告红点);
     }
 
     [Fact]
