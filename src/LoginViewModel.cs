@@ -158,10 +158,15 @@ public class 游戏登录视图 : BaseViewModel<游戏登录视图>
     IEnumerator UpdateAccount()
     {
         string token = PlayerPrefs.GetString("Token");
-        string requestUrl = string.Format("{0}/api/account/update?username={1}&password={2}&password1={3}&password2={4}", JavaManager.ApiHost, Uri.EscapeDataString(this.Username ?? ""), Uri.EscapeDataString(this.Password ?? ""), Uri.EscapeDataString(this.Password1 ?? ""), Uri.EscapeDataString(this.Password2 ?? ""));
+        string requestUrl = JavaManager.ApiHost + "/api/account/update";
+        string form = string.Format("username={0}&password={1}&password1={2}&password2={3}", Uri.EscapeDataString(this.Username ?? ""), Uri.EscapeDataString(this.Password ?? ""), Uri.EscapeDataString(this.Password1 ?? ""), Uri.EscapeDataString(this.Password2 ?? ""));
         Debug.Log("------UpdateAccount------" + JavaManager.ApiHost + "/api/account/update");
-        using (UnityWebRequest www = UnityWebRequest.Get(requestUrl))
+        // The passwords go in the POST body, not in the URL that servers and proxies log.
+        using (UnityWebRequest www = new UnityWebRequest(requestUrl, "POST"))
         {
+            www.uploadHandler = new UploadHandlerRaw(Encoding.UTF8.GetBytes(form));
+            www.downloadHandler = new DownloadHandlerBuffer();
+            www.SetRequestHeader("Content-Type", "application/x-www-form-urlencoded");
             www.SetRequestHeader("Authorization", "Bearer " + token);
             www.SetRequestHeader("Accept", "application/json");
            
@@ -290,7 +295,7 @@ public class 游戏登录视图 : BaseViewModel<游戏登录视图>
             JavaManager.Instance.ShowToast("获取版本号失败", 1);
             yield break;
         }
-        if (asyncHandler.Status != UnityEngine.ResourceManagement.AsyncOperations.AsyncOperationStatus.Succeeded) { yield break; }
+        if (asyncHandler.Status != UnityEngine.ResourceManagement.AsyncOperations.AsyncOperationStatus.Succeeded) { UnityEngine.AddressableAssets.Addressables.Release<UnityEngine.TextAsset>(asyncHandler); yield break; }
         string aseetVerion = asyncHandler.Result.text;
         try
         {
@@ -363,7 +368,7 @@ public class 游戏登录视图 : BaseViewModel<游戏登录视图>
                     Debug.Log("final server_url = " + targetServerUrl);
                     PlayerPrefs.SetString(Game0.AddressableLevelName + "_server_url", targetServerUrl);
 
-                    string Nickname = Convert.ToString(json["data"]?["attributes"]?["username"]);
+                    Nickname = Convert.ToString(json["data"]?["attributes"]?["username"]);
                     PlayerPrefs.SetString("Nickname", Nickname);
 
                     int china_ok = Convert.ToInt32(Convert.ToString(json["data"]?["attributes"]?["china_ok"]));
@@ -432,7 +437,7 @@ public class 游戏登录视图 : BaseViewModel<游戏登录视图>
                 JObject json = JObject.Parse(str);
                 try
                 {
-                    string Nickname = Convert.ToString(json["data"]?["attributes"]?["username"]);
+                    Nickname = Convert.ToString(json["data"]?["attributes"]?["username"]);
                     PlayerPrefs.SetString("Nickname", Nickname);
 
                     int china_ok = Convert.ToInt32(Convert.ToString(json["data"]?["attributes"]?["china_ok"]));
@@ -474,7 +479,7 @@ public class 游戏登录视图 : BaseViewModel<游戏登录视图>
         string requestURL = JavaManager.ApiHost + "/api" + "/refresh-token";
 
 
-        UnityWebRequest www = new UnityWebRequest(requestURL, "POST");
+        using UnityWebRequest www = new UnityWebRequest(requestURL, "POST");
         www.uploadHandler = new UploadHandlerRaw(bodyRaw);
         www.downloadHandler = new DownloadHandlerBuffer();
         www.SetRequestHeader("Content-Type", "application/json");
@@ -907,6 +912,9 @@ public class 游戏登录视图 : BaseViewModel<游戏登录视图>
         if (string.IsNullOrEmpty(targetServerUrl))
         {
             yield return GetUserInfo();
+            // A verified account outside the cluster has had the game started again by GetUserInfo's
+            // answer, and that run connects.
+            if (IsChinaVerify && !Game0.启用集群 && !string.IsNullOrEmpty(targetServerUrl)) yield break;
         }
 
         if (string.IsNullOrEmpty(targetServerUrl))

@@ -241,7 +241,8 @@ public class 游戏登录视图Tests : World
         vm.Password2 = "m";
         vm.确认修改密码按钮.Execute();
         Frames(2);
-        Assert.Contains("GET /api/account/update?username=bob&password=o&password1=n&password2=m", Web.Requests);
+        Assert.Contains("POST /api/account/update", Web.Requests);
+        Assert.Equal("username=bob&password=o&password1=n&password2=m", Web.LastBody);
         Assert.Equal("恭喜您修改成功", Prompt);
     }
 
