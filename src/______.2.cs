@@ -374,7 +374,7 @@ public class 洪荒装备视图 : BaseViewModel<洪荒装备视图>
         // Key 2 is the active gear set. It is read after the slots are filled.
         response.Parameters.TryReadDic((byte)2, out SlotTypeId slotType);
         ActiveSlotId = slotType;
-        Debug.LogFormat("On洪荒_装备_已装备列表:" + li.Count + "," + ActiveSlotId);
+        Debug.LogFormat("On洪荒_装备_已装备列表:" + li?.Count + "," + ActiveSlotId);
     }
     /// <summary>
     /// Replaces the whole visible page. The page number and total come from the reply itself, not

@@ -139,14 +139,15 @@ public class 修真_首页视图: BaseViewModel<修真_首页视图>
      
      /// <summary>
      /// Formats the remaining total time, rounded up to whole seconds. For example, 65.2 s becomes
-     /// Ceiling 66 and shows "01:06". Zero or negative values show "00:00".
+     /// Ceiling 66 and shows "01:06"; an hour or more counts on in minutes, 3725 s showing "62:05". Zero or
+     /// negative values show "00:00".
      /// </summary>
      void 更新剩余时间()
      {
          if (_endSecond > 0)
          {
              TimeSpan timeSpan =  TimeSpan.FromSeconds(Math.Ceiling(_endSecond));
-             修炼剩余时间 = timeSpan.ToString(@"mm\:ss");
+             修炼剩余时间 = string.Format("{0:00}:{1:00}", (int)timeSpan.TotalMinutes, timeSpan.Seconds);
          }else
         {
            

@@ -92,10 +92,12 @@ public class 星座_移民视图 : BaseViewModel<星座_移民视图>
         }
 
         Debug.LogFormat($"你点击了分类：{分类名}");
-        // Each click starts a new load without stopping the previous one, so two fast clicks can
-        // both append rows after their clears.
-        StartCoroutine(加载服务器列表Async(分类名));
+        // Each click stops the load still running, so two fast clicks leave only the last
+        // category's rows.
+        if (_加载服务器列表 != null) StopCoroutine(_加载服务器列表);
+        _加载服务器列表 = StartCoroutine(加载服务器列表Async(分类名));
     }
+    private Coroutine _加载服务器列表;
 
     private int _选中分组Id;
     public int 选中分组Id { get => _选中分组Id; set => SetProperty(ref _选中分组Id, value, nameof(选中分组Id)); }

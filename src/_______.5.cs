@@ -231,9 +231,9 @@ public class 星座_宫阙视图 : BaseViewModel<星座_宫阙视图>
         if (_endSecond > 0)
         {
             // Rounds up, so 0.2 seconds left shows as 00:01 and the display reaches 00:00 only at
-            // zero; mm:ss wraps past one hour.
+            // zero; past one hour the minutes count on, so 3725 seconds show as 62:05.
             var time = TimeSpan.FromSeconds(Math.Ceiling(_endSecond));
-            修炼剩余时间 = time.ToString(@"mm\:ss");
+            修炼剩余时间 = string.Format("{0:00}:{1:00}", (int)time.TotalMinutes, time.Seconds);
         }
         else
         {

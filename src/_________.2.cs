@@ -166,9 +166,8 @@ public class 星座_宫阙稻田视图:BaseViewModel<星座_宫阙稻田视图>
             vm.MetaId=metaId;
             vm.名字=名字;
             vm.图片=图片;
-            // The hh format wraps at 24 hours, so maturity times of a day or more show only the
-            // hours beyond whole days.
-            vm.成熟时间=TimeSpan.FromSeconds(成熟秒数).ToString(@"hh\:mm\:ss");
+            // The hours count on past a day, so 90000 seconds show as 25:00:00.
+            vm.成熟时间=string.Format("{0:00}:{1:00}:{2:00}",成熟秒数/3600,成熟秒数/60%60,成熟秒数%60);
             vm.收获数量=string.Format("{0}~{1}",最少收获,最多收获);
             vm.消耗数量=消耗数量.ToString();
             // The realm requirement is shown by the enum name of the received integer.
@@ -208,7 +207,7 @@ public class 星座_宫阙稻田视图:BaseViewModel<星座_宫阙稻田视图>
                 vm.名字=来源;
                 vm.RemainSecond=离结束的秒数;
                 // Rounded up so a plot with time left never shows zero.
-                vm.剩余时间=TimeSpan.FromSeconds(Math.Ceiling(vm.RemainSecond)).ToString(@"hh\:mm\:ss");
+                vm.剩余时间=string.Format(@"{0:00}:{1:mm\:ss}",(int)Math.Ceiling(vm.RemainSecond)/3600,TimeSpan.FromSeconds(Math.Ceiling(vm.RemainSecond)));
                 vm.种植按钮=new DelegateCommand(()=>{
                     点击种植按钮(vm);
                 });
@@ -251,7 +250,7 @@ public class 星座_宫阙稻田视图:BaseViewModel<星座_宫阙稻田视图>
                     if(item.RemainSecond>0)
                     {
                         item.RemainSecond-=Time.deltaTime;
-                        item.剩余时间=TimeSpan.FromSeconds(Math.Ceiling(item.RemainSecond)).ToString(@"hh\:mm\:ss");
+                        item.剩余时间=string.Format(@"{0:00}:{1:mm\:ss}",(int)Math.Ceiling(item.RemainSecond)/3600,TimeSpan.FromSeconds(Math.Ceiling(item.RemainSecond)));
                     }
                     else
                     {

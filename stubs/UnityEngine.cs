@@ -244,6 +244,12 @@ namespace UnityEngine
             coroutine.Advance();
             return coroutine;
         }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            routine.Stop();
+            Engine.coroutines.Remove(routine);
+        }
     }
 
     public sealed class Coroutine
