@@ -32,25 +32,25 @@ public class game15_首页视图 : BaseViewModel<game15_首页视图>
     void On无限氪金_首页初始化(EventData response)
     {
         Dictionary<byte, object> mainData;
-        response.Parameters.TryReadDic((byte)1, out mainData);
+        response.Parameters.TryReadDic(1, out mainData);
         byte 世界Id;
-        mainData.TryReadDic((byte)0, out 世界Id);
+        mainData.TryReadDic(0, out 世界Id);
         string 世界名字;
-        mainData.TryReadDic((byte)1, out 世界名字);
+        mainData.TryReadDic(1, out 世界名字);
         string 世界品质;
-        mainData.TryReadDic((byte)2, out 世界品质);
+        mainData.TryReadDic(2, out 世界品质);
         int 世界等级;
-        mainData.TryReadDic((byte)3, out 世界等级);
+        mainData.TryReadDic(3, out 世界等级);
         string 升级所需;
-        mainData.TryReadDic((byte)4, out 升级所需);
+        mainData.TryReadDic(4, out 升级所需);
         int 伤害;
-        mainData.TryReadDic((byte)5, out 伤害);
+        mainData.TryReadDic(5, out 伤害);
         int 防御;
-        mainData.TryReadDic((byte)6, out 防御);
+        mainData.TryReadDic(6, out 防御);
         int 气血;
-        mainData.TryReadDic((byte)7, out 气血);
+        mainData.TryReadDic(7, out 气血);
         int 速度;
-        mainData.TryReadDic((byte)8, out 速度);
+        mainData.TryReadDic(8, out 速度);
         主世界.世界Id = 世界Id;
         主世界.世界名字 = 世界名字;
         主世界.世界品质 = 世界品质;
@@ -66,7 +66,7 @@ public class game15_首页视图 : BaseViewModel<game15_首页视图>
         主世界.查看按钮 = new DelegateCommand(() => { 点击查看按钮(主世界); });
 
         System.Collections.IList 世界类型列表;
-        response.Parameters.TryReadDic((byte)2, out 世界类型列表);
+        response.Parameters.TryReadDic(2, out 世界类型列表);
         // Clearing first means a repeated init reply rebuilds the list instead of duplicating
         // entries.
         this.世界类型列表.Clear();
@@ -74,23 +74,23 @@ public class game15_首页视图 : BaseViewModel<game15_首页视图>
         {
             Debug.Log("changdu" + 世界类型列表.Count);
             byte 世界Id2;
-            dic.TryReadDic((byte)0, out 世界Id2);
+            dic.TryReadDic(0, out 世界Id2);
             string 世界名字2;
-            dic.TryReadDic((byte)1, out 世界名字2);
+            dic.TryReadDic(1, out 世界名字2);
             string 世界品质2;
-            dic.TryReadDic((byte)2, out 世界品质2);
+            dic.TryReadDic(2, out 世界品质2);
             int 世界等级2;
-            dic.TryReadDic((byte)3, out 世界等级2);
+            dic.TryReadDic(3, out 世界等级2);
             string 升级所需2;
-            dic.TryReadDic((byte)4, out 升级所需2);
+            dic.TryReadDic(4, out 升级所需2);
             int 伤害2;
-            dic.TryReadDic((byte)5, out 伤害2);
+            dic.TryReadDic(5, out 伤害2);
             int 防御2;
-            dic.TryReadDic((byte)6, out 防御2);
+            dic.TryReadDic(6, out 防御2);
             int 气血2;
-            dic.TryReadDic((byte)7, out 气血2);
+            dic.TryReadDic(7, out 气血2);
             int 速度2;
-            dic.TryReadDic((byte)8, out 速度2);
+            dic.TryReadDic(8, out 速度2);
             var vm = new 世界类型视图();
             vm.世界Id = 世界Id2;
             vm.世界名字 = 世界名字2;

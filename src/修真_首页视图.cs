@@ -58,11 +58,11 @@ public class 修真_首页视图: BaseViewModel<修真_首页视图>
     /// </summary>
     void On修真_修炼_加速查询(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, (byte)1, out int 功法加速值);
-        GameUtils.TryReadDic(response.Parameters, (byte)2, out float 练功房加速最小值);
-        GameUtils.TryReadDic(response.Parameters, (byte)3, out float 练功房加速最大值);
-        GameUtils.TryReadDic(response.Parameters, (byte)4, out int 阵法加速值);
-        GameUtils.TryReadDic(response.Parameters, (byte)5, out int 羁绊加速值);
+        GameUtils.TryReadDic(response.Parameters, 1, out int 功法加速值);
+        GameUtils.TryReadDic(response.Parameters, 2, out float 练功房加速最小值);
+        GameUtils.TryReadDic(response.Parameters, 3, out float 练功房加速最大值);
+        GameUtils.TryReadDic(response.Parameters, 4, out int 阵法加速值);
+        GameUtils.TryReadDic(response.Parameters, 5, out int 羁绊加速值);
         
         this.功法加速值 = 功法加速值;
         this.练功房加速最小值 = 练功房加速最小值;
@@ -86,7 +86,7 @@ public class 修真_首页视图: BaseViewModel<修真_首页视图>
     /// </summary>
     void On洪荒_人物信息(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, (byte)38, out string nickname);
+        GameUtils.TryReadDic(response.Parameters, 38, out string nickname);
         境界 = nickname;
     }
      /// <summary>
@@ -97,15 +97,15 @@ public class 修真_首页视图: BaseViewModel<修真_首页视图>
      {
          Debug.LogFormat("修炼初始化");
          
-         GameUtils.TryReadDic(response.Parameters, (byte)1, out int minExp);
-         GameUtils.TryReadDic(response.Parameters, (byte)2, out int maxExp);
-         GameUtils.TryReadDic(response.Parameters, (byte)3, out long currentExp);
-         GameUtils.TryReadDic(response.Parameters, (byte)4, out bool isReady);
-         GameUtils.TryReadDic(response.Parameters, (byte)5, out bool isStandby);
-         GameUtils.TryReadDic(response.Parameters, (byte)6, out short 当前已修炼秒数);
-         GameUtils.TryReadDic(response.Parameters, (byte)7, out long lingqi);
+         GameUtils.TryReadDic(response.Parameters, 1, out int minExp);
+         GameUtils.TryReadDic(response.Parameters, 2, out int maxExp);
+         GameUtils.TryReadDic(response.Parameters, 3, out long currentExp);
+         GameUtils.TryReadDic(response.Parameters, 4, out bool isReady);
+         GameUtils.TryReadDic(response.Parameters, 5, out bool isStandby);
+         GameUtils.TryReadDic(response.Parameters, 6, out short 当前已修炼秒数);
+         GameUtils.TryReadDic(response.Parameters, 7, out long lingqi);
          
-         GameUtils.TryReadDic(response.Parameters, (byte)8, out float _remainTime);
+         GameUtils.TryReadDic(response.Parameters, 8, out float _remainTime);
                  
         
                  
@@ -359,21 +359,21 @@ public class 修真_首页视图: BaseViewModel<修真_首页视图>
     private void On排行榜_战力榜(EventData response)
     {
         ItemList.Clear();
-        if (GameUtils.TryReadDic(response.Parameters, (byte) 1, out IList list))
+        if (GameUtils.TryReadDic(response.Parameters, 1, out IList list))
         {
             foreach (Dictionary<byte,object> data in list)
             {
-                GameUtils.TryReadDic(data, (byte) 1, out int rank);
-                GameUtils.TryReadDic(data, (byte) 2, out int playerId);
-                GameUtils.TryReadDic(data, (byte)3, out string nickName);
-                GameUtils.TryReadDic(data, (byte)4, out int zhanli);
+                GameUtils.TryReadDic(data, 1, out int rank);
+                GameUtils.TryReadDic(data, 2, out int playerId);
+                GameUtils.TryReadDic(data, 3, out string nickName);
+                GameUtils.TryReadDic(data, 4, out int zhanli);
 
                 ItemViewModel vm = new ItemViewModel(){ PlayerId = playerId, Rank = rank,名字 = nickName, 战力 = zhanli };
                 ItemList.Add(vm);
             }
         }
-        GameUtils.TryReadDic(response.Parameters, (byte) 2, out int minRank);
-        GameUtils.TryReadDic(response.Parameters, (byte)3, out int minPower);
+        GameUtils.TryReadDic(response.Parameters, 2, out int minRank);
+        GameUtils.TryReadDic(response.Parameters, 3, out int minPower);
 
         我的排名 = minRank;
         我的战力 = minPower;

@@ -120,13 +120,13 @@ public class 星座_天梯赛视图 : BaseViewModel<星座_天梯赛视图> {
     /// </summary>
     private void On天梯赛_我的排名(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, (byte)1, out int 我的Id);
-        GameUtils.TryReadDic(response.Parameters, (byte)2, out string 我的名字);
-        GameUtils.TryReadDic(response.Parameters, (byte)3, out string 我的段位);
-        GameUtils.TryReadDic(response.Parameters, (byte)4, out byte 剩余次数);
-        GameUtils.TryReadDic(response.Parameters, (byte)5, out byte 次数上限);
-        GameUtils.TryReadDic(response.Parameters, (byte)6, out byte 我的排名);
-        GameUtils.TryReadDic(response.Parameters, (byte)7, out int 我的分数);
+        GameUtils.TryReadDic(response.Parameters, 1, out int 我的Id);
+        GameUtils.TryReadDic(response.Parameters, 2, out string 我的名字);
+        GameUtils.TryReadDic(response.Parameters, 3, out string 我的段位);
+        GameUtils.TryReadDic(response.Parameters, 4, out byte 剩余次数);
+        GameUtils.TryReadDic(response.Parameters, 5, out byte 次数上限);
+        GameUtils.TryReadDic(response.Parameters, 6, out byte 我的排名);
+        GameUtils.TryReadDic(response.Parameters, 7, out int 我的分数);
 
         this.我的Id = 我的Id;
         this.我的名字 = 我的名字;
@@ -152,17 +152,17 @@ public class 星座_天梯赛视图 : BaseViewModel<星座_天梯赛视图> {
     /// </summary>
     private void On天梯赛_天梯排行(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, (byte)1, out IList list);
+        GameUtils.TryReadDic(response.Parameters, 1, out IList list);
         
         Debug.Log("shujulaile"+list.Count.ToString());
         排位赛列表.Clear();
         foreach (Dictionary<byte,object> data in list)
         {
-            GameUtils.TryReadDic(data, (byte)1, out int 玩家Id);
-            GameUtils.TryReadDic(data, (byte)2, out string 玩家名字);
-            GameUtils.TryReadDic(data, (byte)3, out TianTiSectionEnum 玩家段位);
-            GameUtils.TryReadDic(data, (byte)4, out int 玩家积分);
-            GameUtils.TryReadDic(data, (byte)5, out byte 玩家排名);
+            GameUtils.TryReadDic(data, 1, out int 玩家Id);
+            GameUtils.TryReadDic(data, 2, out string 玩家名字);
+            GameUtils.TryReadDic(data, 3, out TianTiSectionEnum 玩家段位);
+            GameUtils.TryReadDic(data, 4, out int 玩家积分);
+            GameUtils.TryReadDic(data, 5, out byte 玩家排名);
 
             排位赛视图 vm = new 排位赛视图();
             vm.玩家Id = 玩家Id;

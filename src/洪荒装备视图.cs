@@ -199,7 +199,7 @@ public class 洪荒装备视图 : BaseViewModel<洪荒装备视图>
     /// </summary>
     private void On洪荒_装备_添加_未激活(EventData response)
     {
-        response.Parameters.TryReadDic((byte)0, out ObjectId id);
+        response.Parameters.TryReadDic(0, out ObjectId id);
         Debug.LogFormat("On洪荒_装备_添加_未激活{0}", id);
         var item = new ItemViewModel();
         item.Update(response.Parameters.ToDic());
@@ -209,7 +209,7 @@ public class 洪荒装备视图 : BaseViewModel<洪荒装备视图>
     {
         // Key 14 is the body slot; the piece overwrites whatever occupies that slot. If no slot
         // matches, the push is ignored.
-        response.Parameters.TryReadDic((byte)14, out HHItemEquipmentType type);
+        response.Parameters.TryReadDic(14, out HHItemEquipmentType type);
         Debug.LogFormat("On洪荒_装备_添加_已激活{0}", type);
         var item = 已装备列表.FirstOrDefault(p => p.分类 == type);
         item?.Update(response.Parameters.ToDic());
@@ -217,7 +217,7 @@ public class 洪荒装备视图 : BaseViewModel<洪荒装备视图>
 
     private void On洪荒_装备_删除_未激活(EventData response)
     {
-        response.Parameters.TryReadDic((byte)1, out ObjectId itemId);
+        response.Parameters.TryReadDic(1, out ObjectId itemId);
         Debug.LogFormat("On洪荒_装备_删除_未激活{0}", itemId);
         var item = ItemList.FirstOrDefault(p => p.Id == itemId);
         if (item != null)
@@ -227,7 +227,7 @@ public class 洪荒装备视图 : BaseViewModel<洪荒装备视图>
     }
     private void On洪荒_装备_删除_已激活(EventData response)
     {
-        response.Parameters.TryReadDic((byte)1, out ObjectId itemId);
+        response.Parameters.TryReadDic(1, out ObjectId itemId);
         Debug.LogFormat("On洪荒_装备_删除_已激活{0}", itemId);
         var item = 已装备列表.FirstOrDefault(p => p.Id == itemId);
         // A removed worn piece keeps its slot entry, which is reset to the empty "无" placeholder,
@@ -362,17 +362,17 @@ public class 洪荒装备视图 : BaseViewModel<洪荒装备视图>
         {
             item.Reset();
         }
-        if (response.Parameters.TryReadDic((byte)1, out IList li))
+        if (response.Parameters.TryReadDic(1, out IList li))
         {
             foreach (Dictionary<byte, object> item in li)
             {
-                item.TryReadDic((byte)14, out HHItemEquipmentType equipmentType);
+                item.TryReadDic(14, out HHItemEquipmentType equipmentType);
                 var item_ = 已装备列表.FirstOrDefault(p => p.分类 == equipmentType);
                 item_?.Update(item);
             }
         }
         // Key 2 is the active gear set. It is read after the slots are filled.
-        response.Parameters.TryReadDic((byte)2, out SlotTypeId slotType);
+        response.Parameters.TryReadDic(2, out SlotTypeId slotType);
         ActiveSlotId = slotType;
         Debug.LogFormat("On洪荒_装备_已装备列表:" + li?.Count + "," + ActiveSlotId);
     }
@@ -383,14 +383,14 @@ public class 洪荒装备视图 : BaseViewModel<洪荒装备视图>
     void On洪荒_装备_未装备列表(EventData response)
     {
         ItemList.Clear();
-        if (response.Parameters.TryReadDic((byte)1, out IList li))
+        if (response.Parameters.TryReadDic(1, out IList li))
         {
             foreach (Dictionary<byte, object> item in li)
             {
-                item.TryReadDic((byte)0, out ObjectId itemId);
-                item.TryReadDic((byte)13, out bool 是否锁定);
-                item.TryReadDic((byte)14, out HHItemEquipmentType equipmentType);
-                item.TryReadDic((byte)38, out IList 额外词条列表);
+                item.TryReadDic(0, out ObjectId itemId);
+                item.TryReadDic(13, out bool 是否锁定);
+                item.TryReadDic(14, out HHItemEquipmentType equipmentType);
+                item.TryReadDic(38, out IList 额外词条列表);
                 var item_ = new ItemViewModel();
                 // A piece counts as rare when it has at least one extra affix (key 38). Update
                 // recomputes the same flag, so both places must agree.
@@ -405,8 +405,8 @@ public class 洪荒装备视图 : BaseViewModel<洪荒装备视图>
                 ItemList.Add(item_);
             }
         }
-        response.Parameters.TryReadDic((byte)2, out int Page);
-        response.Parameters.TryReadDic((byte)3, out int totalPage);
+        response.Parameters.TryReadDic(2, out int Page);
+        response.Parameters.TryReadDic(3, out int totalPage);
         当前页 = Page;
         总页数 = totalPage;
     }
@@ -459,12 +459,12 @@ public class 洪荒装备视图 : BaseViewModel<洪荒装备视图>
         /// </summary>
         public void Update(Dictionary<byte, object> dic)
         {
-            dic.TryReadDic((byte)0, out ObjectId id);
-            dic.TryReadDic((byte)3, out string name);
-            dic.TryReadDic((byte)14, out HHItemEquipmentType type);
-            dic.TryReadDic((byte)4, out int level);
-            dic.TryReadDic((byte)7, out QualityTypeCode quality);
-            dic.TryReadDic((byte)38, out IList 额外词条列表);
+            dic.TryReadDic(0, out ObjectId id);
+            dic.TryReadDic(3, out string name);
+            dic.TryReadDic(14, out HHItemEquipmentType type);
+            dic.TryReadDic(4, out int level);
+            dic.TryReadDic(7, out QualityTypeCode quality);
+            dic.TryReadDic(38, out IList 额外词条列表);
             this.Id = id;
             this.名字 = name;
             this.品质 = quality;

@@ -27,6 +27,6 @@ public class 购买商品 : MonoBehaviour
     {
         Debug.LogFormat("购买商品：" + GoodId);
         // Every click sends GoodId with the same fixed int 1 and byte 0. No reply is handled here.
-        NetworkFactory.SendOperationEvent(OperationEventCode.商城_购买商品, GoodId, (int)1, (byte)0);
+        NetworkFactory.SendOperationEvent(OperationEventCode.商城_购买商品, GoodId, 1, (byte)0);
     }
 }
