@@ -138,8 +138,7 @@ public class 游戏登录视图 : BaseViewModel<游戏登录视图>
 
             if (!www.isHttpError && !www.isNetworkError)
             {
-                string result = www.downloadHandler.text;
-                游戏介绍 = result;
+                游戏介绍 = www.downloadHandler.text;
             }
         }
 
@@ -966,7 +965,7 @@ public class 游戏登录视图 : BaseViewModel<游戏登录视图>
             }
             else
             {
-                所选大区 = PlayerPrefs.GetString("服务器名", "请选择服务器"); ;
+                所选大区 = PlayerPrefs.GetString("服务器名", "请选择服务器");
             }
         }
         StartCoroutine(ShowAsync());

@@ -1,4 +1,3 @@
-using DamageNumbersPro;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -52,7 +51,7 @@ public class 冒泡消息控制器 : MonoBehaviour
             if (messageQueue.Count > 0)
             {
                 var content = messageQueue.Dequeue();
-                DamageNumber damageNumber = DamageNumberManager.Show(PrefabName, TargetTransform, content, 0);
+                DamageNumberManager.Show(PrefabName, TargetTransform, content, 0);
             }
         }
     }

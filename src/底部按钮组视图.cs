@@ -34,9 +34,8 @@ public class 底部按钮组视图 : BaseViewModel<底部按钮组视图>
 
     private void On红点_启用(EventData response)
     {
-        // Parameter key 1 holds the flag; if it is missing, value is left at its default, false,
-        // and the return value is ignored.
-        var 是否显示红点 = GameUtils.TryReadDic(response.Parameters, 1, out bool value);
+        // Parameter key 1 holds the flag; if it is missing, value is left at its default, false.
+        GameUtils.TryReadDic(response.Parameters, 1, out bool value);
         商店按钮红点 = value;
     }
 

@@ -107,8 +107,7 @@ public class 星座_宫阙大阵视图:BaseViewModel<星座_宫阙大阵视图>
             黑铁颜色=储量足够颜色;
         // The server sends the seconds left until the next refresh; the LateUpdate countdown
         // restarts from this value on every init event.
-        GameUtils.TryReadDic(response.Parameters,16,out float remainSecond1);
-        this.remainSecond=remainSecond1;
+        GameUtils.TryReadDic(response.Parameters,16,out remainSecond);
 
     }
 
@@ -170,18 +169,18 @@ public class 星座_宫阙大阵视图:BaseViewModel<星座_宫阙大阵视图>
             else
             {
                 remainSecond=duration;
-                NetworkFactory.SendOperationEvent(OperationEventCode.家园界面展开,Array.Empty<object>());
+                NetworkFactory.SendOperationEvent(OperationEventCode.家园界面展开);
             }
         }
     }
     void 点击聚灵阵升级按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.聚灵阵升级,Array.Empty<object>());
+        NetworkFactory.SendOperationEvent(OperationEventCode.聚灵阵升级);
     }
     void 点击升级灵根按钮(五行属性 五行)
     {
         // The element is sent as its byte value, which the server reads as the root to upgrade.
-        NetworkFactory.SendOperationEvent(OperationEventCode.修真_灵根_升级,new object[]{(byte)五行});
+        NetworkFactory.SendOperationEvent(OperationEventCode.修真_灵根_升级,(byte)五行);
     }
     float _进度条;
     public float 进度条
@@ -411,7 +410,7 @@ public class 星座_宫阙大阵视图:BaseViewModel<星座_宫阙大阵视图>
     /// </summary>
     public override void OnShowStart()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.家园界面展开,Array.Empty<object>());
+        NetworkFactory.SendOperationEvent(OperationEventCode.家园界面展开);
     }
     public void OnHide()
     {

@@ -182,7 +182,7 @@ public class 星座_宫阙稻田视图:BaseViewModel<星座_宫阙稻田视图>
     void 点击种子(种子视图 vm)
     {
         是否显示种子列表=false;
-        NetworkFactory.SendOperationEvent(OperationEventCode.稻田_种植,new object[] { 选中的地块ID,vm.MetaId});
+        NetworkFactory.SendOperationEvent(OperationEventCode.稻田_种植,选中的地块ID,vm.MetaId);
     }
 
 
@@ -227,7 +227,7 @@ public class 星座_宫阙稻田视图:BaseViewModel<星座_宫阙稻田视图>
     }
     private void 点击扩展地块按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.稻田_扩充地块,Array.Empty<object>());
+        NetworkFactory.SendOperationEvent(OperationEventCode.稻田_扩充地块);
     }
     protected override void Awake()
     {
@@ -259,7 +259,7 @@ public class 星座_宫阙稻田视图:BaseViewModel<星座_宫阙稻田视图>
                         // The plot is marked ready locally first so later frames skip it, then the
                         // server is asked for the authoritative state.
                         item.是否在种=生产状态.待领取;
-                        NetworkFactory.SendOperationEvent(OperationEventCode.稻田_初始化,Array.Empty<object>());
+                        NetworkFactory.SendOperationEvent(OperationEventCode.稻田_初始化);
                     }
                 }
             }
@@ -268,7 +268,7 @@ public class 星座_宫阙稻田视图:BaseViewModel<星座_宫阙稻田视图>
     }
     private void 点击一键收取按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.稻田_一键收取,Array.Empty<object>());
+        NetworkFactory.SendOperationEvent(OperationEventCode.稻田_一键收取);
     }
 
     private void 点击关闭种子列表按钮()
@@ -278,7 +278,7 @@ public class 星座_宫阙稻田视图:BaseViewModel<星座_宫阙稻田视图>
 
     private void 点击宫阙稻田升级按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.稻田_升级阵,Array.Empty<object>());
+        NetworkFactory.SendOperationEvent(OperationEventCode.稻田_升级阵);
     }
 
     /// <summary>
@@ -288,12 +288,12 @@ public class 星座_宫阙稻田视图:BaseViewModel<星座_宫阙稻田视图>
     {
         选中的地块ID=vm.Id;
         是否显示种子列表=true;
-        NetworkFactory.SendOperationEvent(OperationEventCode.稻田_种子列表,Array.Empty<object>());
+        NetworkFactory.SendOperationEvent(OperationEventCode.稻田_种子列表);
     }
 
     private void 点击收取按钮(种地视图 vm)
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.稻田_收取,new object[]{vm.Id});
+        NetworkFactory.SendOperationEvent(OperationEventCode.稻田_收取,vm.Id);
     }
 
     void Update() {
@@ -310,7 +310,7 @@ public class 星座_宫阙稻田视图:BaseViewModel<星座_宫阙稻田视图>
         // The seed picker is closed on open so a list left visible from the last visit does not
         // reappear.
         是否显示种子列表=false;
-        NetworkFactory.SendOperationEvent(OperationEventCode.稻田_初始化,Array.Empty<object>());
+        NetworkFactory.SendOperationEvent(OperationEventCode.稻田_初始化);
     }
     ICommand _宫阙稻田升级按钮;
     public ICommand 宫阙稻田升级按钮

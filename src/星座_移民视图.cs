@@ -135,8 +135,7 @@ public class 星座_移民视图 : BaseViewModel<星座_移民视图>
 
                    // The response is expected to be a JSON array of plain names; each element's
                    // ToString becomes both the label and the category sent back on click.
-                   JArray sss = JArray.Parse(str);
-                   foreach (var item in sss)
+                   foreach (var item in JArray.Parse(str))
                    {
                        var vm = new 服务器分组视图();
 
