@@ -54,24 +54,15 @@ public class game15_世界详情视图 : BaseViewModel<game15_世界详情视图
     /// </summary>
     void On无限氪金_世界功能列表(EventData response)
     {
-        byte 世界Id;
-        response.Parameters.TryReadDic(0, out 世界Id);
-        string 世界名字;
-        response.Parameters.TryReadDic(1, out 世界名字);
-        string 世界品质;
-        response.Parameters.TryReadDic(2, out 世界品质);
-        int 世界等级;
-        response.Parameters.TryReadDic(3, out 世界等级);
-        string 升级所需;
-        response.Parameters.TryReadDic(4, out 升级所需);
-        int 伤害;
-        response.Parameters.TryReadDic(5, out 伤害);
-        int 防御;
-        response.Parameters.TryReadDic(6, out 防御);
-        int 气血;
-        response.Parameters.TryReadDic(7, out 气血);
-        int 速度;
-        response.Parameters.TryReadDic(8, out 速度);
+        response.Parameters.TryReadDic(0, out byte 世界Id);
+        response.Parameters.TryReadDic(1, out string 世界名字);
+        response.Parameters.TryReadDic(2, out string 世界品质);
+        response.Parameters.TryReadDic(3, out int 世界等级);
+        response.Parameters.TryReadDic(4, out string 升级所需);
+        response.Parameters.TryReadDic(5, out int 伤害);
+        response.Parameters.TryReadDic(6, out int 防御);
+        response.Parameters.TryReadDic(7, out int 气血);
+        response.Parameters.TryReadDic(8, out int 速度);
         // Assigning through the properties lets SetProperty notify the bindings.
         this.世界Id = 世界Id;
         this.世界名字 = 世界名字;
@@ -84,18 +75,15 @@ public class game15_世界详情视图 : BaseViewModel<game15_世界详情视图
         this.速度 = 速度;
 
 
-        System.Collections.IList 世界功能列表;
-        response.Parameters.TryReadDic(11, out 世界功能列表);
+        response.Parameters.TryReadDic(11, out IList 世界功能数据);
         // The list is cleared before refilling, so a repeated reply replaces the entries rather
         // than appending to them.
         this.世界功能列表.Clear();
-        foreach (System.Collections.Generic.Dictionary<byte, object> dic in 世界功能列表)
+        foreach (Dictionary<byte, object> dic in 世界功能数据)
         {
-            byte 功能Id;
             // Inside each list entry, key 9 holds the function id and key 10 holds its name.
-            dic.TryReadDic(9, out 功能Id);
-            string 功能名字;
-            dic.TryReadDic(10, out 功能名字);
+            dic.TryReadDic(9, out byte 功能Id);
+            dic.TryReadDic(10, out string 功能名字);
             var vm = new 世界功能视图();
             vm.功能Id = 功能Id;
             vm.功能名字 = 功能名字;

@@ -31,76 +31,56 @@ public class game15_首页视图 : BaseViewModel<game15_首页视图>
 
     void On无限氪金_首页初始化(EventData response)
     {
-        Dictionary<byte, object> mainData;
-        response.Parameters.TryReadDic(1, out mainData);
-        byte 世界Id;
-        mainData.TryReadDic(0, out 世界Id);
-        string 世界名字;
-        mainData.TryReadDic(1, out 世界名字);
-        string 世界品质;
-        mainData.TryReadDic(2, out 世界品质);
-        int 世界等级;
-        mainData.TryReadDic(3, out 世界等级);
-        string 升级所需;
-        mainData.TryReadDic(4, out 升级所需);
-        int 伤害;
-        mainData.TryReadDic(5, out 伤害);
-        int 防御;
-        mainData.TryReadDic(6, out 防御);
-        int 气血;
-        mainData.TryReadDic(7, out 气血);
-        int 速度;
-        mainData.TryReadDic(8, out 速度);
-        主世界.世界Id = 世界Id;
-        主世界.世界名字 = 世界名字;
-        主世界.世界品质 = 世界品质;
-        主世界.世界等级 = 世界等级;
-        主世界.升级所需 = 升级所需;
-        主世界.伤害 = 伤害;
-        主世界.防御 = 防御;
-        主世界.气血 = 气血;
-        主世界.速度 = 速度;
+        response.Parameters.TryReadDic(1, out Dictionary<byte, object> mainData);
+        mainData.TryReadDic(0, out byte 主世界Id);
+        mainData.TryReadDic(1, out string 主世界名字);
+        mainData.TryReadDic(2, out string 主世界品质);
+        mainData.TryReadDic(3, out int 主世界等级);
+        mainData.TryReadDic(4, out string 主世界升级所需);
+        mainData.TryReadDic(5, out int 主世界伤害);
+        mainData.TryReadDic(6, out int 主世界防御);
+        mainData.TryReadDic(7, out int 主世界气血);
+        mainData.TryReadDic(8, out int 主世界速度);
+        主世界.世界Id = 主世界Id;
+        主世界.世界名字 = 主世界名字;
+        主世界.世界品质 = 主世界品质;
+        主世界.世界等级 = 主世界等级;
+        主世界.升级所需 = 主世界升级所需;
+        主世界.伤害 = 主世界伤害;
+        主世界.防御 = 主世界防御;
+        主世界.气血 = 主世界气血;
+        主世界.速度 = 主世界速度;
         // The lambdas read the 主世界 property at click time, so they act on whatever object it holds
         // when clicked.
         主世界.升级按钮 = new DelegateCommand(() => { 点击升级主世界按钮(主世界); });
         主世界.查看按钮 = new DelegateCommand(() => { 点击查看按钮(主世界); });
 
-        System.Collections.IList 世界类型列表;
-        response.Parameters.TryReadDic(2, out 世界类型列表);
+        response.Parameters.TryReadDic(2, out IList 世界类型数据);
         // Clearing first means a repeated init reply rebuilds the list instead of duplicating
         // entries.
         this.世界类型列表.Clear();
-        foreach (System.Collections.Generic.Dictionary<byte, object> dic in 世界类型列表)
+        foreach (Dictionary<byte, object> dic in 世界类型数据)
         {
-            Debug.Log("changdu" + 世界类型列表.Count);
-            byte 世界Id2;
-            dic.TryReadDic(0, out 世界Id2);
-            string 世界名字2;
-            dic.TryReadDic(1, out 世界名字2);
-            string 世界品质2;
-            dic.TryReadDic(2, out 世界品质2);
-            int 世界等级2;
-            dic.TryReadDic(3, out 世界等级2);
-            string 升级所需2;
-            dic.TryReadDic(4, out 升级所需2);
-            int 伤害2;
-            dic.TryReadDic(5, out 伤害2);
-            int 防御2;
-            dic.TryReadDic(6, out 防御2);
-            int 气血2;
-            dic.TryReadDic(7, out 气血2);
-            int 速度2;
-            dic.TryReadDic(8, out 速度2);
+            Debug.Log("changdu" + 世界类型数据.Count);
+            dic.TryReadDic(0, out byte 世界Id);
+            dic.TryReadDic(1, out string 世界名字);
+            dic.TryReadDic(2, out string 世界品质);
+            dic.TryReadDic(3, out int 世界等级);
+            dic.TryReadDic(4, out string 升级所需);
+            dic.TryReadDic(5, out int 伤害);
+            dic.TryReadDic(6, out int 防御);
+            dic.TryReadDic(7, out int 气血);
+            dic.TryReadDic(8, out int 速度);
             var vm = new 世界类型视图();
-            vm.世界Id = 世界Id2;
-            vm.世界名字 = 世界名字2;
-            vm.世界品质 = 世界品质2;
-            vm.世界等级 = 世界等级2;
-            vm.升级所需 = 升级所需2;
-            vm.伤害 = 伤害2;
-            vm.防御 = 防御2;
-            vm.气血 = 气血2;
-            vm.速度 = 速度2;
+            vm.世界Id = 世界Id;
+            vm.世界名字 = 世界名字;
+            vm.世界品质 = 世界品质;
+            vm.世界等级 = 世界等级;
+            vm.升级所需 = 升级所需;
+            vm.伤害 = 伤害;
+            vm.防御 = 防御;
+            vm.气血 = 气血;
+            vm.速度 = 速度;
             this.世界类型列表.Add(vm);
 
             // vm is declared inside the loop body, so each command captures its own entry and not
