@@ -295,13 +295,13 @@ public class 游戏登录视图 : BaseViewModel<游戏登录视图>
             yield break;
         }
         if (asyncHandler.Status != UnityEngine.ResourceManagement.AsyncOperations.AsyncOperationStatus.Succeeded) { UnityEngine.AddressableAssets.Addressables.Release<UnityEngine.TextAsset>(asyncHandler); yield break; }
-        string aseetVerion = asyncHandler.Result.text;
+        string assetVersion = asyncHandler.Result.text;
         try
         {
-            GameManager.AssetNumber = Convert.ToInt32(aseetVerion);
+            GameManager.AssetNumber = Convert.ToInt32(assetVersion);
         }
         catch (Exception) { }
-        this.Version = "版本号:" + JavaManager.VersionCode.ToString() + "（" + aseetVerion + "）";
+        this.Version = "版本号:" + JavaManager.VersionCode.ToString() + "（" + assetVersion + "）";
         UnityEngine.AddressableAssets.Addressables.Release<UnityEngine.TextAsset>(asyncHandler);
     }
 

@@ -86,8 +86,8 @@ public class 修真_首页视图: BaseViewModel<修真_首页视图>
     /// </summary>
     void On洪荒_人物信息(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, 38, out string nickname);
-        境界 = nickname;
+        GameUtils.TryReadDic(response.Parameters, 38, out string 境界名称);
+        境界 = 境界名称;
     }
      /// <summary>
      /// Applies the server's cultivation state. If lingqi is zero, this marks the player as max
@@ -102,10 +102,10 @@ public class 修真_首页视图: BaseViewModel<修真_首页视图>
          GameUtils.TryReadDic(response.Parameters, 3, out long currentExp);
          GameUtils.TryReadDic(response.Parameters, 4, out bool isReady);
          GameUtils.TryReadDic(response.Parameters, 5, out bool isStandby);
-         GameUtils.TryReadDic(response.Parameters, 6, out short 当前已修炼秒数);
+         GameUtils.TryReadDic(response.Parameters, 6, out short endSecond);
          GameUtils.TryReadDic(response.Parameters, 7, out long lingqi);
          
-         GameUtils.TryReadDic(response.Parameters, 8, out float _remainTime);
+         GameUtils.TryReadDic(response.Parameters, 8, out float remainTime);
                  
         
                  
@@ -123,8 +123,8 @@ public class 修真_首页视图: BaseViewModel<修真_首页视图>
         
         
          // Total seconds of cultivation left. LateUpdate counts it down and 更新剩余时间 shows it.
-         _endSecond = 当前已修炼秒数;
-         remainSecond = _remainTime;
+         _endSecond = endSecond;
+         remainSecond = remainTime;
 
          // When cultivation has not started, the bar and its label are blanked so no stale values
          // stay visible.

@@ -24,9 +24,9 @@ public class 全局红点控制器 : MonoBehaviour
     {
         // The badge state is stored per RedItem name, so two buttons whose badges share a name
         // hide together.
-        int a = PlayerPrefs.GetInt("红点_" + this.RedItem.name, 0);
-        Debug.LogFormat("vvvvvvvvvvvvvvvvvvvvvv=" + a);
-        if (a == 1)
+        int 已点击 = PlayerPrefs.GetInt("红点_" + this.RedItem.name, 0);
+        Debug.LogFormat("vvvvvvvvvvvvvvvvvvvvvv=" + 已点击);
+        if (已点击 == 1)
             RedItem.SetActive(false);
         else
             RedItem.SetActive(true);

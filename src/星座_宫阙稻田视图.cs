@@ -195,13 +195,13 @@ public class 星座_宫阙稻田视图:BaseViewModel<星座_宫阙稻田视图>
         {
             foreach(Dictionary<byte, object> item in 稻田列表)
             {
-                GameUtils.TryReadDic(item,1,out ObjectId _id);
+                GameUtils.TryReadDic(item,1,out ObjectId id);
                 GameUtils.TryReadDic(item,2,out 生产状态 状态);
                 GameUtils.TryReadDic(item,3,out string 来源);
                 GameUtils.TryReadDic(item,4,out string 图片);
                 GameUtils.TryReadDic(item,5,out float 离结束的秒数);
                 种地视图 vm=new 种地视图();
-                vm.Id=_id;
+                vm.Id=id;
                 vm.是否在种=状态;
                 vm.图片=图片;
                 vm.名字=来源;

@@ -172,8 +172,8 @@ public class 星座_宫阙视图 : BaseViewModel<星座_宫阙视图>
 
     private void On洪荒_人物信息(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, 38, out string 名字);
-        境界 = 名字;
+        GameUtils.TryReadDic(response.Parameters, 38, out string 境界名称);
+        境界 = 境界名称;
     }
 
     /// <summary>
@@ -184,26 +184,26 @@ public class 星座_宫阙视图 : BaseViewModel<星座_宫阙视图>
     {
         Debug.LogFormat("修炼初始化");
 
-        GameUtils.TryReadDic(response.Parameters, 1, out int nodeMin);
-        GameUtils.TryReadDic(response.Parameters, 2, out int nodeMax);
-        GameUtils.TryReadDic(response.Parameters, 3, out long hp);
-        GameUtils.TryReadDic(response.Parameters, 4, out bool detected);
+        GameUtils.TryReadDic(response.Parameters, 1, out int minExp);
+        GameUtils.TryReadDic(response.Parameters, 2, out int maxExp);
+        GameUtils.TryReadDic(response.Parameters, 3, out long currentExp);
+        GameUtils.TryReadDic(response.Parameters, 4, out bool isReady);
         GameUtils.TryReadDic(response.Parameters, 5, out bool isForever);
         GameUtils.TryReadDic(response.Parameters, 6, out short endSecond);
         GameUtils.TryReadDic(response.Parameters, 7, out long tupoExp);
-        GameUtils.TryReadDic(response.Parameters, 8, out float second);
+        GameUtils.TryReadDic(response.Parameters, 8, out float remainTime);
         GameUtils.TryReadDic(response.Parameters, 9, out int jingjieType);
-        GameUtils.TryReadDic(response.Parameters, 10, out string serviceName);
+        GameUtils.TryReadDic(response.Parameters, 10, out string serverName);
 
-        最小经验值 = nodeMin;
-        最大经验值 = nodeMax;
-        当前修为 = hp;
-        是否开始 = detected;
+        最小经验值 = minExp;
+        最大经验值 = maxExp;
+        当前修为 = currentExp;
+        是否开始 = isReady;
         是否永久修炼 = isForever;
         渡劫消耗 = tupoExp;
         境界 = ((境界类型)jingjieType).ToString();
 
-        所属大区 = serviceName;
+        所属大区 = serverName;
 
         // A zero breakthrough cost marks full level; the flag is only ever set here, never cleared
         // by a later response.
@@ -215,7 +215,7 @@ public class 星座_宫阙视图 : BaseViewModel<星座_宫阙视图>
         // Both timers come from the server, replacing any local countdown, so each response
         // resynchronises the cycle.
         _endSecond = endSecond;
-        remainSecond = second;
+        remainSecond = remainTime;
 
         // When cultivation is not running, the bar is cleared because LateUpdate stops refreshing
         // it.

@@ -198,11 +198,11 @@ public class 星座_移民视图 : BaseViewModel<星座_移民视图>
                     }
                     // "level" and "pname" are optional; a missing key leaves the level at 0 and
                     // the role info hidden.
-                    if (jObject.TryGetValue("level", out var p1))
-                        vm.等级 = System.Convert.ToInt32(p1);
-                    if (jObject.TryGetValue("pname", out var p2))
+                    if (jObject.TryGetValue("level", out var levelToken))
+                        vm.等级 = System.Convert.ToInt32(levelToken);
+                    if (jObject.TryGetValue("pname", out var pnameToken))
                     {
-                        vm.角色名字 = (string)p2;
+                        vm.角色名字 = (string)pnameToken;
                         // A present but null "pname" converts to null, which keeps the role info
                         // hidden.
                         if (vm.角色名字 == null)
@@ -247,12 +247,12 @@ public class 星座_移民视图 : BaseViewModel<星座_移民视图>
             NetworkFactory.PostRequest(request, "读取用户信息失败", (str) =>
             {
                 Debug.Log("加载默认服务器Async str=" + str);
-                var jj = JObject.Parse(str);
+                var jObject = JObject.Parse(str);
                 // Writes the same preference keys as a manual pick, so a later manual pick
                 // overrides the default.
-                PlayerPrefs.SetInt("服务器ID", System.Convert.ToInt32(jj["id"]));
-                PlayerPrefs.SetString("服务器名", System.Convert.ToString(jj["name"]));
-                BaseViewModel<游戏登录视图>.Instance.所选大区 = System.Convert.ToString(jj["name"]);
+                PlayerPrefs.SetInt("服务器ID", System.Convert.ToInt32(jObject["id"]));
+                PlayerPrefs.SetString("服务器名", System.Convert.ToString(jObject["name"]));
+                BaseViewModel<游戏登录视图>.Instance.所选大区 = System.Convert.ToString(jObject["name"]);
                 Debug.LogFormat("游戏登录视图.Instance.所选大区=" + 游戏登录视图.Instance.所选大区);
             });
 

@@ -367,8 +367,8 @@ public class 洪荒装备视图 : BaseViewModel<洪荒装备视图>
             foreach (Dictionary<byte, object> item in li)
             {
                 item.TryReadDic(14, out HHItemEquipmentType equipmentType);
-                var item_ = 已装备列表.FirstOrDefault(p => p.分类 == equipmentType);
-                item_?.Update(item);
+                var slot = 已装备列表.FirstOrDefault(p => p.分类 == equipmentType);
+                slot?.Update(item);
             }
         }
         // Key 2 is the active gear set. It is read after the slots are filled.
@@ -391,23 +391,23 @@ public class 洪荒装备视图 : BaseViewModel<洪荒装备视图>
                 item.TryReadDic(13, out bool 是否锁定);
                 item.TryReadDic(14, out HHItemEquipmentType equipmentType);
                 item.TryReadDic(38, out IList 额外词条列表);
-                var item_ = new ItemViewModel();
+                var vm = new ItemViewModel();
                 // A piece counts as rare when it has at least one extra affix (key 38). Update
                 // recomputes the same flag, so both places must agree.
                 if (额外词条列表.Count > 0)
                 {
-                    item_.是否稀有 = true;
+                    vm.是否稀有 = true;
                 }
                 else {
-                    item_.是否稀有 = false;
+                    vm.是否稀有 = false;
                 }
-                item_.Update(item);
-                ItemList.Add(item_);
+                vm.Update(item);
+                ItemList.Add(vm);
             }
         }
-        response.Parameters.TryReadDic(2, out int Page);
+        response.Parameters.TryReadDic(2, out int page);
         response.Parameters.TryReadDic(3, out int totalPage);
-        当前页 = Page;
+        当前页 = page;
         总页数 = totalPage;
     }
     public override void OnShowStart()

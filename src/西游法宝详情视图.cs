@@ -220,17 +220,17 @@ public class 西游法宝详情视图 : BaseViewModel<西游法宝详情视图>
         GameUtils.TryReadDic(response.Parameters, 4, out int 等级值);
         GameUtils.TryReadDic(response.Parameters, 13, out bool 已装备);
         GameUtils.TryReadDic(response.Parameters, 7, out QualityTypeCode 品质);
-        GameUtils.TryReadDic(response.Parameters, 0, out ObjectId warId);
+        GameUtils.TryReadDic(response.Parameters, 0, out ObjectId itemId);
         GameUtils.TryReadDic(response.Parameters, 22, out int 元宝消耗);
-        GameUtils.TryReadDic(response.Parameters, 24, out int 消耗渡劫);
+        GameUtils.TryReadDic(response.Parameters, 24, out int 补天消耗);
 
 
         消耗元宝 = 元宝消耗;
-        消耗补天 = 消耗渡劫;
+        消耗补天 = 补天消耗;
 
         Debug.LogFormat("isUsed=" + 已装备);
 
-        Id = warId;
+        Id = itemId;
         名字 = 名称;
         分类 = 分类名;
         等级 = 等级值;

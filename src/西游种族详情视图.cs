@@ -206,7 +206,7 @@ public class 西游种族详情视图 : BaseViewModel<西游种族详情视图>
         GameUtils.TryReadDic(response.Parameters, 4, out int 等级值);
         GameUtils.TryReadDic(response.Parameters, 13, out bool 已装备);
         GameUtils.TryReadDic(response.Parameters, 7, out QualityTypeCode 品质);
-        GameUtils.TryReadDic(response.Parameters, 0, out ObjectId warId);
+        GameUtils.TryReadDic(response.Parameters, 0, out ObjectId itemId);
         GameUtils.TryReadDic(response.Parameters, 19, out int 消耗值);
 
 
@@ -214,7 +214,7 @@ public class 西游种族详情视图 : BaseViewModel<西游种族详情视图>
 
         Debug.LogFormat("isUsed=" + 已装备);
 
-        Id = warId;
+        Id = itemId;
         名字 = 名称;
         分类 = 分类名;
         等级 = 等级值;
