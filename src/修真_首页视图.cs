@@ -101,7 +101,7 @@ public class 修真_首页视图: BaseViewModel<修真_首页视图>
          GameUtils.TryReadDic(response.Parameters, 2, out int maxExp);
          GameUtils.TryReadDic(response.Parameters, 3, out long currentExp);
          GameUtils.TryReadDic(response.Parameters, 4, out bool isReady);
-         GameUtils.TryReadDic(response.Parameters, 5, out bool isStandby);
+         GameUtils.TryReadDic(response.Parameters, 5, out bool isForever);
          GameUtils.TryReadDic(response.Parameters, 6, out short endSecond);
          GameUtils.TryReadDic(response.Parameters, 7, out long lingqi);
          
@@ -113,7 +113,7 @@ public class 修真_首页视图: BaseViewModel<修真_首页视图>
          最大经验值 = maxExp;
          当前修为 =  currentExp;
          是否开始 = isReady;
-         是否永久修炼 = isStandby;
+         是否永久修炼 = isForever;
          渡劫消耗 = lingqi;
          if (lingqi == 0)
          {
