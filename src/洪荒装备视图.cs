@@ -306,21 +306,20 @@ public class 洪荒装备视图 : BaseViewModel<洪荒装备视图>
     public ICommand 一键出售红色按钮 { get => _一键出售红色按钮; set => SetProperty(ref _一键出售红色按钮, value); }
     private void 点击一键出售白色按钮()
     {
-        // The byte is the quality to sell. 1 to 4 match the white, green, blue and red buttons, in
-        // the same order as QualityOptions after its "all" entry.
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)1);
+        // The byte is the quality to sell, in the same order as QualityOptions after its "all" entry.
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)QualityTypeCode.白色);
     }
     private void 点击一键出售绿色按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)2);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)QualityTypeCode.绿色);
     }
     private void 点击一键出售蓝色按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)3);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)QualityTypeCode.蓝色);
     }
     private void 点击一键出售红色按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)4);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)QualityTypeCode.红色);
     }
     private void 点击仓库按钮()
     {
